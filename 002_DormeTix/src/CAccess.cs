@@ -18,7 +18,7 @@ namespace DormeTix
 		/// Catches every exception, stores the message together with the connection string in
 		/// ErrMsg and returns false, so callers must check the result and read ErrMsg.
 		/// </summary>
-		public static bool OpenConnection(OleDbConnection Con, string strConnectionString)
+		public static bool OpenConnection(ref OleDbConnection Con, string strConnectionString)
 		{
 			try
 			{

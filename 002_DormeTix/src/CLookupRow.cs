@@ -446,7 +446,7 @@ namespace DormeTix
 	public class CLookupRow5 : System.Windows.Forms.Form
 	{
 		/// <summary>
-		/// In this variant SetGridRow lays out the columns only and adds no items.
+		/// In this variant each item's text is the row's position in pubDt.Rows, with no filter.
 		/// </summary>
 		private System.Windows.Forms.TextBox txtSearch;
 		private System.Windows.Forms.ComboBox cboSearch;
@@ -644,6 +644,16 @@ namespace DormeTix
 					width+=w;
 				}
 			}
+			//Adding display values
+			int max=dt.Rows.Count;
+			for (int i=0;i<max;i++)
+			{
+				ListViewItem lvi=new System.Windows.Forms.ListViewItem(i.ToString());
+				for (int j=0;j<len;j++)
+					if (allFields) lvi.SubItems.Add(dt.Rows[i][j].ToString());
+					else lvi.SubItems.Add(dt.Rows[i][str[j]].ToString());
+				lv.Items.Add(lvi);
+			}
 			//enlarge the width of the listview column
 			int x=width+(20 - lv.Width);
 			// Same widening rule as in CLookupRow: the form grows by x and shifts left by half of
@@ -652,6 +662,11 @@ namespace DormeTix
 			{
 				this.Width+=width+ 20 -lv.Width;
 				this.Left-=(x/2);
+			}
+			if (max>0)
+			{
+				lv.Items[0].Focused=true;
+				lv.Items[0].Selected=true;
 			}
 		}
 

@@ -1,0 +1,33 @@
+// Stand-in for the OLE DB provider's adapter: DbDataAdapter's own Fill and Update do the work
+// through the OleDbCommand stand-in.
+using System.Data.Common;
+
+namespace System.Data.OleDb
+{
+	public class OleDbDataAdapter : DbDataAdapter
+	{
+		public OleDbDataAdapter()
+		{
+		}
+		public new OleDbCommand SelectCommand
+		{
+			get { return (OleDbCommand)base.SelectCommand; }
+			set { base.SelectCommand = value; }
+		}
+		public new OleDbCommand UpdateCommand
+		{
+			get { return (OleDbCommand)base.UpdateCommand; }
+			set { base.UpdateCommand = value; }
+		}
+		public new OleDbCommand InsertCommand
+		{
+			get { return (OleDbCommand)base.InsertCommand; }
+			set { base.InsertCommand = value; }
+		}
+		public new OleDbCommand DeleteCommand
+		{
+			get { return (OleDbCommand)base.DeleteCommand; }
+			set { base.DeleteCommand = value; }
+		}
+	}
+}
