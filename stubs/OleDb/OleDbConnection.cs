@@ -51,10 +51,11 @@ namespace System.Data.OleDb
 		}
 		public override void Open()
 		{
-			if (DataSource == "")
+			string file = DataSource;
+			if (file == "")
 				throw new ArgumentException("The connection string names no Data Source.");
 			Close();
-			Sqlite = new SqliteConnection("Data Source=" + DataSource);
+			Sqlite = new SqliteConnection("Data Source=" + file);
 			Sqlite.Open();
 		}
 		public override void Close()

@@ -9,12 +9,10 @@ namespace CustomControls.BaseClasses
 	/// The value of a column: of the row being printed in the rows section, of the first row
 	/// elsewhere. Table 1 reads the engine's _dtTable, 2 its _dtTable2.
 	/// </summary>
-	public class FieldCommand : PrintCommand
+	public class FieldCommand : TextItemCommand
 	{
 		private string field = "";
 		private int table = 1;
-		private Font font = new Font(FontFamily.GenericSansSerif, 10f);
-		private Color foreColor = Color.Black;
 
 		public FieldCommand()
 		{
@@ -23,8 +21,6 @@ namespace CustomControls.BaseClasses
 		{
 			field = GetText(xn, "Field");
 			table = GetInt(xn, "Table");
-			font = GetFont(xn);
-			foreColor = GetColor(xn, "ForeColor");
 		}
 		public string Field
 		{
@@ -36,24 +32,12 @@ namespace CustomControls.BaseClasses
 			get { return table; }
 			set { table = value; }
 		}
-		public Font Font
-		{
-			get { return font; }
-			set { font = value; }
-		}
-		public Color ForeColor
-		{
-			get { return foreColor; }
-			set { foreColor = value; }
-		}
 
 		public override XmlElement GetXML(XmlDocument xDoc)
 		{
 			XmlElement xe = base.GetXML(xDoc);
 			xe.SetAttribute("Field", field);
 			xe.SetAttribute("Table", table.ToString());
-			SetFont(xe, font);
-			SetColor(xe, "ForeColor", foreColor);
 			return xe;
 		}
 
@@ -66,7 +50,7 @@ namespace CustomControls.BaseClasses
 			object value = dt.Rows[row][field];
 			// A date prints as a short date, as CLookupRow shows it.
 			string s = value is DateTime ? ((DateTime)value).ToString("d") : value.ToString();
-			DrawText(g, s, font, foreColor, left + X, top + Y);
+			DrawText(g, s, left, top);
 		}
 
 		public override string ToString()

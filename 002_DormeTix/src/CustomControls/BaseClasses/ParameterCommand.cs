@@ -14,11 +14,9 @@ namespace CustomControls.BaseClasses
 	/// <summary>
 	/// The page number, the date of printing or the engine's selection text.
 	/// </summary>
-	public class ParameterCommand : PrintCommand
+	public class ParameterCommand : TextItemCommand
 	{
 		private ParameterType parameter = ParameterType.PageNumber;
-		private Font font = new Font(FontFamily.GenericSansSerif, 10f);
-		private Color foreColor = Color.Black;
 
 		public ParameterCommand()
 		{
@@ -26,31 +24,17 @@ namespace CustomControls.BaseClasses
 		public ParameterCommand(XmlNode xn) : base(xn)
 		{
 			parameter = (ParameterType)Enum.Parse(typeof(ParameterType), GetText(xn, "Parameter"));
-			font = GetFont(xn);
-			foreColor = GetColor(xn, "ForeColor");
 		}
 		public ParameterType Parameter
 		{
 			get { return parameter; }
 			set { parameter = value; }
 		}
-		public Font Font
-		{
-			get { return font; }
-			set { font = value; }
-		}
-		public Color ForeColor
-		{
-			get { return foreColor; }
-			set { foreColor = value; }
-		}
 
 		public override XmlElement GetXML(XmlDocument xDoc)
 		{
 			XmlElement xe = base.GetXML(xDoc);
 			xe.SetAttribute("Parameter", parameter.ToString());
-			SetFont(xe, font);
-			SetColor(xe, "ForeColor", foreColor);
 			return xe;
 		}
 
@@ -63,7 +47,7 @@ namespace CustomControls.BaseClasses
 				s = DateTime.Today.ToString("d");
 			else
 				s = engine.sSelection;
-			DrawText(g, s, font, foreColor, left + X, top + Y);
+			DrawText(g, s, left, top);
 		}
 
 		public override string ToString()

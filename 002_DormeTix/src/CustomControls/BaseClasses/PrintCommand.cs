@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Globalization;
 using System.Xml;
@@ -62,22 +61,6 @@ namespace CustomControls.BaseClasses
 		protected static void SetColor(XmlElement xe, string name, Color color)
 		{
 			xe.SetAttribute(name, ColorTranslator.ToHtml(color));
-		}
-		protected static Font GetFont(XmlNode xn)
-		{
-			return new Font(GetText(xn, "FontName"), float.Parse(GetText(xn, "FontSize"), CultureInfo.InvariantCulture),
-				(FontStyle)Enum.Parse(typeof(FontStyle), GetText(xn, "FontStyle")));
-		}
-		protected static void SetFont(XmlElement xe, Font font)
-		{
-			xe.SetAttribute("FontName", font.Name);
-			xe.SetAttribute("FontSize", font.Size.ToString(CultureInfo.InvariantCulture));
-			xe.SetAttribute("FontStyle", font.Style.ToString());
-		}
-		protected static void DrawText(Graphics g, string text, Font font, Color color, float x, float y)
-		{
-			using (Brush brush = new SolidBrush(color))
-				g.DrawString(text, font, brush, x, y);
 		}
 	}
 }
