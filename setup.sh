@@ -4,7 +4,7 @@
 set -euo pipefail
 export DEBIAN_FRONTEND=noninteractive
 apt-get update
-apt-get install -y --no-install-recommends mono-complete xvfb xauth cups printer-driver-cups-pdf locales
+apt-get install -y --no-install-recommends mono-complete xvfb xauth cups printer-driver-cups-pdf poppler-utils locales
 localedef -i en_US -f ISO-8859-1 en_US.ISO-8859-1
 pgrep -x cupsd >/dev/null || cupsd
 for i in $(seq 30); do lpstat -r >/dev/null 2>&1 && break; sleep 1; done

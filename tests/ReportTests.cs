@@ -168,6 +168,9 @@ namespace Tests
 			rb.Force(true);
 			Engine(rb)._Section[0].Add(CompanyName());
 			rb.SetSelection("All orders");
+			TextCommand row = new TextCommand();
+			row.Text = "MMMMMMMM";
+			Engine(rb)._Section[3].Add(row);
 			// After the preview, the print still reaches the PDF printer.
 			string pdf = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
 			int before = Directory.Exists(pdf) ? Directory.GetFiles(pdf).Length : 0;
@@ -176,6 +179,30 @@ namespace Tests
 			for (int i = 0; i < 100 && (!Directory.Exists(pdf) || Directory.GetFiles(pdf).Length == before); i++)
 				System.Threading.Thread.Sleep(200);
 			Assert.Equal(before + 1, Directory.GetFiles(pdf).Length);
+
+			// At 100 dpi a pixel is the engine's hundredth of an inch: the three rows lie from
+			// 1 in to the right and 2.8 in down, to 3.55 in; none lies 1.39 times further out.
+			string file = Directory.GetFiles(pdf)[0];
+			foreach (string f in Directory.GetFiles(pdf))
+				if (File.GetLastWriteTime(f) > File.GetLastWriteTime(file))
+					file = f;
+			string png = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+			System.Diagnostics.Process.Start("pdftoppm", "-r 100 -f 1 -l 1 -singlefile -png \"" + file + "\" " + png).WaitForExit();
+			using (Bitmap page = new Bitmap(png + ".png"))
+			{
+				Assert.True(Ink(page, 100, 280, 200, 355));
+				Assert.False(Ink(page, 139, 380, 300, 500));
+			}
+			File.Delete(png + ".png");
+		}
+
+		private static bool Ink(Bitmap page, int left, int top, int right, int bottom)
+		{
+			for (int x = left; x < right; x++)
+				for (int y = top; y < bottom; y++)
+					if (page.GetPixel(x, y).GetBrightness() < 0.5f)
+						return true;
+			return false;
 		}
 
 		// Records where the engine draws each section.

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Globalization;
 using System.Xml;
 
@@ -45,10 +46,17 @@ namespace CustomControls.BaseClasses
 		}
 
 		// Draws the text at the item's place in a section whose top left corner is at left, top.
+		// On Mono's printer Graphics DrawString places text in points whatever PageUnit says, so
+		// the text is filled as a path, in the font's size in hundredths of an inch.
 		protected void DrawText(Graphics g, string text, float left, float top)
 		{
+			using (GraphicsPath path = new GraphicsPath())
 			using (Brush brush = new SolidBrush(foreColor))
-				g.DrawString(text, font, brush, left + X, top + Y);
+			{
+				path.AddString(text, font.FontFamily, (int)font.Style, font.SizeInPoints * 100 / 72,
+					new PointF(left + X, top + Y), StringFormat.GenericDefault);
+				g.FillPath(brush, path);
+			}
 		}
 	}
 }
