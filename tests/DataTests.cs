@@ -103,7 +103,7 @@ namespace Tests
 			CADO.OpenConnection(ref con, ConString);
 			DataTable dt = new DataTable();
 			OleDbDataAdapter da = new OleDbDataAdapter();
-			Assert.True(CADO.OpenTable2(ref dt, ref da, "select * from Items", "Id", con));
+			Assert.True(CADO.OpenTable2(ref dt, ref da, "SELECT * FROM Items", "Id", con));
 			dt.Rows[0]["Name"] = "Apricot";
 			dt.Rows[1]["Id"] = 20;
 			dt.Rows[2].Delete();
@@ -127,7 +127,7 @@ namespace Tests
 			CAccess.OpenConnection(ref con, ConString);
 			DataTable dt = new DataTable();
 			OleDbDataAdapter da = new OleDbDataAdapter();
-			Assert.True(CAccess.OpenTable2(dt, ref da, "select * from Items", "Id,Part", con));
+			Assert.True(CAccess.OpenTable2(dt, ref da, "SELECT * FROM Items", "Id,Part", con));
 			Assert.Equal(2, da.DeleteCommand.Parameters.Count);
 			Assert.EndsWith(" where Id = @OldId and Part = @OldPart", da.UpdateCommand.CommandText);
 			dt.Rows[1]["Part"] = "Q1";
@@ -153,12 +153,13 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ChkPrimaryIsTrueWhenTheStatementChangesNoRow()
+		public void ChkPrimaryTellsWhetherTheSelectFindsARow()
 		{
 			OleDbConnection con = null;
 			CADO.OpenConnection(ref con, ConString);
-			Assert.True(CADO.ChkPrimary("update Items set Name = Name where Id = 99", con));
-			Assert.False(CADO.ChkPrimary("update Items set Name = Name where Id = 1", con));
+			Assert.True(CADO.ChkPrimary("select * from Items where Id = 1", con));
+			Assert.False(CADO.ChkPrimary("select * from Items where Id = 99", con));
+			Assert.True(CAccess.ChkPrimary("select Id from Items where Id = 2", con));
 			Assert.False(CAccess.ChkPrimary("select * from Items where Id = 99", con));
 			con.Close();
 		}
@@ -172,7 +173,8 @@ namespace Tests
 			Assert.Equal("Cherry", CAccess.SearchTable(dt, "Name like 'C%'", "Name"));
 			Assert.Equal("Orders", CADO.GetWordAfter("select * from Orders where Id = 1", "from"));
 			Assert.Equal("Orders", CAccess.GetWordAfter("select * from Orders", "from"));
-			Assert.Equal("", CADO.GetWordAfter("select * FROM Orders", "from"));
+			Assert.Equal("Orders", CADO.GetWordAfter("select * FROM Orders", "from"));
+			Assert.Equal("Orders", CAccess.GetWordAfter("select datefrom from Orders", "from"));
 			Assert.Equal("", CADO.GetWordAfter("from Orders", "from"));
 		}
 	}

@@ -146,6 +146,8 @@ namespace Tests
 			Assert.True(CDB.ImageToFld(Image.FromFile(file), dt.Rows[1], "Photo"));
 			Assert.True(CDB.FldToImage(dt.Rows[1]["Photo"], out img));
 			Assert.Equal(3, img.Height);
+			Assert.False(CDB.ImageFileToFld(file + ".gone", dt.Rows[2], "Photo"));
+			Assert.False(File.Exists(file + ".gone"));
 			Assert.False(CDB.FldToImage(DBNull.Value, out img));
 			Assert.Null(img);
 			File.Delete(file);
@@ -176,9 +178,9 @@ namespace Tests
 			Assert.Equal(1.13, CStr.Round(1.125m, 2));
 			Assert.Equal(3, CStr.RoundUp(2.3));
 			Assert.Equal(4, CStr.RoundUp(4.0));
-			Assert.Equal(0, CStr.RoundUp(-1.7));
+			Assert.Equal(-1, CStr.RoundUp(-1.7));
 			Assert.Equal(2, CStr.RoundDown(2.9));
-			Assert.Equal(-1, CStr.RoundDown(-1.7));
+			Assert.Equal(-2, CStr.RoundDown(-1.7));
 			Assert.Equal(10.0, CStr.RoundRangeUp(7, 5));
 			Assert.Equal(10.0, CStr.RoundRangeUp(10, 5));
 			Assert.Equal(5.0, CStr.RoundRangeDn(7, 5));

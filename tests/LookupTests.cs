@@ -156,16 +156,21 @@ namespace Tests
 		[Fact]
 		public void LookupRowDefaultSearchFieldAndWrappingSearch()
 		{
-			CLookupRow f = ShowLookupRow(Fruit(), "Count");
+			DataTable dt = Fruit();
+			dt.Rows.Add("E", "Bael", 7);
+			CLookupRow f = ShowLookupRow(dt, "Count");
 			ComboBox cbo = Find<ComboBox>(f, "cboSearch");
 			ListView lv = Find<ListView>(f, "listView1");
 			Assert.Equal(1, cbo.SelectedIndex);
 			cbo.SelectedIndex = 0;
-			lv.Items[1].Selected = true;
+			lv.Items[2].Selected = true;
 			Find<TextBox>(f, "txtSearch").Text = "d";
 			Assert.Equal("Dates", lv.SelectedItems[0].SubItems[1].Text);
 			Find<TextBox>(f, "txtSearch").Text = "b";
-			Assert.Equal("Banana", lv.SelectedItems[0].SubItems[1].Text);
+			Assert.Equal("Bael", lv.SelectedItems[0].SubItems[1].Text);
+			// Typing on keeps the selected row while it still matches.
+			Find<TextBox>(f, "txtSearch").Text = "ba";
+			Assert.Equal("Bael", lv.SelectedItems[0].SubItems[1].Text);
 			Find<Button>(f, "butNew").PerformClick();
 			Assert.True(f.pubNew);
 			Assert.False(f.pubOK);

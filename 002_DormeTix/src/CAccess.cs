@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.OleDb;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace DormeTix
@@ -88,8 +89,7 @@ namespace DormeTix
 			}
 			try
 			{
-				// The table name is the first word after a lowercase "from", so a query written
-				// with "FROM" yields an empty name.
+				// The table name is the first word after the word "from", in any case.
 				string TableName=CAccess.GetWordAfter(strSQL,"from");
 
 				TheAdapter.UpdateCommand=SetUpdateCommand(TheDataTable,TableName,strPrimaryKey,Con);
@@ -298,8 +298,9 @@ namespace DormeTix
 			int RecordsAffected;
 
 			myCommand = new OleDbCommand(select, connection);
-			RecordsAffected = myCommand.ExecuteNonQuery();
-			if (RecordsAffected == 0)
+			// ExecuteNonQuery gives -1 for a select, so the first row is read instead.
+			RecordsAffected = myCommand.ExecuteScalar() == null ? 0 : 1;
+			if (RecordsAffected > 0)
 				return true;
 			else
 				return false;
@@ -311,9 +312,10 @@ namespace DormeTix
 		/// <param name="strSearch">a word to search ex. "from"</param>
 		public static string GetWordAfter(string strSQL,string strSearch)
 		{
-			// The search is case-sensitive. A match at position 0 returns "" as well as no match.
+			// strSearch matches as a whole word in any case. A match at position 0 returns "" as
+			// well as no match.
 			// Example: "select * from Orders where" with "from" gives "Orders".
-			int intIndex=strSQL.IndexOf(strSearch);
+			int intIndex=Regex.Match(strSQL,@"\b"+Regex.Escape(strSearch)+@"\b",RegexOptions.IgnoreCase).Index;
 			if (intIndex<=0)
 				return "";
 			else

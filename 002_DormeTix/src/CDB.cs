@@ -172,7 +172,7 @@ namespace DormeTix
 		{
 			try
 			{
-				System.IO.FileStream MyFileStream = new System.IO.FileStream(imageFile, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Read);
+				System.IO.FileStream MyFileStream = new System.IO.FileStream(imageFile, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 				Byte[] ImageBytes= new Byte[MyFileStream.Length];
 				MyFileStream.Read(ImageBytes,0,(int)MyFileStream.Length);
 				MyFileStream.Close();
@@ -190,8 +190,12 @@ namespace DormeTix
 			{
 				// First read picture to memorystream;
 				System.IO.MemoryStream MyMemoryStream = new System.IO.MemoryStream();
-				// Saving in RawFormat keeps the image's own format.
-				image.Save(MyMemoryStream,image.RawFormat);
+				// Saving in RawFormat keeps the image's own format. An image made in memory has no
+				// encoder for its format, so it is saved as PNG.
+				if (image.RawFormat.Guid==System.Drawing.Imaging.ImageFormat.MemoryBmp.Guid)
+					image.Save(MyMemoryStream,System.Drawing.Imaging.ImageFormat.Png);
+				else
+					image.Save(MyMemoryStream,image.RawFormat);
 				dr[fldName]=MyMemoryStream.ToArray();
 				return true;
 			}

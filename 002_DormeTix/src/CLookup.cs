@@ -331,7 +331,7 @@ namespace DormeTix
 				{
 					SourceGrid2.RowInfo item=sel[0];
 					string id=grid1.GetCell(item.Index,1).ToString();
-					int idx=Int16.Parse(id);
+					int idx=int.Parse(id);
 					//---Convert Index to Original One because grid1 has been sorted
 					DataRow[] drs=pubDt.Select(pubFilter);
 					pubRow=drs[idx];
@@ -387,7 +387,7 @@ namespace DormeTix
 			// Grid columns 0 and 1 are the row header and the hidden index, so combo item k
 			// searches grid column k+2.
 			int idxS=cboSearch.SelectedIndex+2;
-			if(idxS<1) return;
+			if(idxS<2) return;
 			int iR=1;
 
 			//---Find The Current Focus Row 

@@ -280,9 +280,8 @@ namespace DormeTix
                 try
                 {
                     string idx1 = StIdx[0].SubItems[0].Text;
-                    // The stored position is parsed as a short, so it must stay within 0 to 32767.
                     // A parse failure goes to the catch and leaves pubOK false.
-                    short i = short.Parse(idx1);
+                    int i = int.Parse(idx1);
                     DataRow[] rows = pubDt.Select(pubFilter);
                     // The hidden first column holds each item's position in dt.Select(pubFilter)
                     // as built at load, so pubDt and pubFilter must not change while the dialog is
@@ -348,10 +347,10 @@ namespace DormeTix
             // an empty list, before any item is indexed.
             if (first == lastRow) return;
             int p;
-            // The scan starts at the row after the selection and wraps past the end, so the
-            // selected row is never visited here. With 5 rows and row 3 selected it checks 4, 0,
-            // 1, 2.
-            for (int i = 1; i < lastRow; i++)
+            // The scan wraps past the end. Typing starts at the selected row, so it stays while it
+            // matches; the search button starts at the next row. With 5 rows and row 3 selected
+            // the button checks 4, 0, 1, 2.
+            for (int i = withMessage ? 1 : 0; i < lastRow; i++)
             {
                 p = first + i;
                 if (p >= lastRow) p = p - lastRow;
@@ -365,8 +364,8 @@ namespace DormeTix
                     return;
                 }
             }
-            // The loop skips the selected row, so it is checked here to avoid "Not found!" when
-            // that row already matches.
+            // The button's loop skips the selected row, so it is checked here to avoid "Not found!"
+            // when that row already matches.
             if (withMessage)
             {
                 s = listView1.Items[first].SubItems[idx].Text;
@@ -682,7 +681,7 @@ namespace DormeTix
 				try
 				{
 					string idx1= StIdx[0].SubItems[0].Text;
-					short i=short.Parse(idx1);
+					int i=int.Parse(idx1);
 					// Here the index is a position in pubDt.Rows, with no filter applied.
 					pubRow=pubDt.Rows[i];
 					pubOK=true;

@@ -50,8 +50,8 @@ namespace DormeTix
 	{
 		decimal res;
 		res=(decimal)d;
-		// Truncation goes toward zero, so -1.7 gives -1, not -2.
-		res=decimal.Truncate(res);
+		// Floor goes down for negatives too, so -1.7 gives -2.
+		res=decimal.Floor(res);
 		return decimal.ToInt32(res);	
 	}
 
@@ -67,8 +67,8 @@ namespace DormeTix
 			den=decimal.Truncate(den);
 			double d2=decimal.ToDouble(den);
 			int k=decimal.ToInt32(den);
-			// 2.3 gives 3 and 4.0 stays 4. For negatives, -1.7 truncates to -1 and then becomes 0.
-			if (d==d2) return k; else return k+1;
+			// 2.3 gives 3 and 4.0 stays 4. For negatives truncation already rounds up: -1.7 gives -1.
+			if (d<=d2) return k; else return k+1;
 		}
 
         /// <summary>
@@ -92,7 +92,10 @@ namespace DormeTix
         /// <returns></returns>
 		public static double RoundRangeDn(double d, double batch) 
 		{
+			// The remainder keeps the sign of d, so a negative one steps down one batch more.
 			double rest = d % batch;
+			if (rest < 0)
+				return d - rest - batch;
 			return d - rest;
 		}
 

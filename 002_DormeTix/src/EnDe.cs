@@ -55,7 +55,8 @@ namespace DormeTix
 
             inbyte = output.ToArray();
 
-            return en.GetString(inbyte);
+            // The cipher text is kept in code page 1252, which maps every byte to a char and back.
+            return Encoding.GetEncoding(1252).GetString(inbyte);
         }
 
         /// <summary>
@@ -68,7 +69,7 @@ namespace DormeTix
             MemoryStream output = new MemoryStream();
             CryptoStream csEnc = new CryptoStream(output, DeEngin, CryptoStreamMode.Write);
 
-            byte[] inbyte = en.GetBytes(str);
+            byte[] inbyte = Encoding.GetEncoding(1252).GetBytes(str);
             
             csEnc.Write(inbyte, 0, inbyte.Length);
             csEnc.FlushFinalBlock();
@@ -127,7 +128,8 @@ namespace DormeTix
 
             inbyte = output.ToArray();
 
-            return this.en.GetString(inbyte);
+            // The cipher text is kept in code page 1252, which maps every byte to a char and back.
+            return Encoding.GetEncoding(1252).GetString(inbyte);
         }
 
         /// <summary>
@@ -140,7 +142,7 @@ namespace DormeTix
             MemoryStream output = new MemoryStream();
             CryptoStream csEnc = new CryptoStream(output, this.DeEngin, CryptoStreamMode.Write);
 
-            byte[] inbyte = this.en.GetBytes(str);
+            byte[] inbyte = Encoding.GetEncoding(1252).GetBytes(str);
 
             csEnc.Write(inbyte, 0, inbyte.Length);
             csEnc.FlushFinalBlock();

@@ -110,6 +110,7 @@ namespace CustomControls.ApplicationBlocks
 				// 0.75 opens the preview at 75 percent.
 				ppd.PrintPreviewControl.Zoom = 0.75;
 				ppd.ShowDialog();
+				ppd.Dispose();
 			}
 			else
 			  MessageBox.Show("A text with [CompanyName] is needed in Report Header.");
@@ -143,6 +144,7 @@ namespace CustomControls.ApplicationBlocks
 			pecef._dtTable2 = dtTable2;
 			pecef.ShowDialog();
 			ReportWidth = pecef._ReportWidth;
+			pecef.Dispose();
 		}
 
 		/// <summary>
@@ -466,7 +468,8 @@ namespace CustomControls.ApplicationBlocks
 				IReferenceService rs = (IReferenceService) GetService(typeof(IReferenceService));
 				if (rs != null) 
 				{
-					Form rf = (Form) rs.GetReferences(typeof (System.Windows.Forms.Form))[0];
+					object[] refs = rs.GetReferences(typeof (System.Windows.Forms.Form));
+					Form rf = refs.Length > 0 ? (Form) refs[0] : null;
 					if (rf != null) 
 						AddSources(srcs, rf.Controls);
 				}
