@@ -192,7 +192,7 @@ namespace DormeTix
 			this.Resize += new System.EventHandler(this.CLookup_Resize);
 			this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.Key_PressESC);
 			this.Load += new System.EventHandler(this.CLookup_Load);
-			this.Activated += new System.EventHandler(this.CLookupRow_Activated);
+			this.Activated += new System.EventHandler(this.CLookup_Activated);
 			this.ResumeLayout(false);
 
 		}
@@ -473,7 +473,7 @@ namespace DormeTix
 			else SearchAll(2);
 		}
 
-		private void CLookupRow_Activated(object sender, System.EventArgs e)
+		private void CLookup_Activated(object sender, System.EventArgs e)
 		{
 			// Setting the text raises TextChanged while FormLoading is still true, so the first
 			// search runs as type 3; FormLoading must be cleared after this.

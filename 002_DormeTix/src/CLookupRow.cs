@@ -6,7 +6,7 @@ using System.Data;
 namespace DormeTix
 {
 	/// <summary>
-	/// Summary description for CLookup.
+	/// Summary description for CLookupRow.
 	/// </summary>
 	public class CLookupRow : System.Windows.Forms.Form
 	{
@@ -164,7 +164,7 @@ namespace DormeTix
             this.Name = "CLookupRow";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Lookup";
-            this.Load += new System.EventHandler(this.CLookup_Load);
+            this.Load += new System.EventHandler(this.CLookupRow_Load);
             this.Activated += new System.EventHandler(this.CLookupRow_Activated);
             this.ResumeLayout(false);
         }
@@ -303,7 +303,7 @@ namespace DormeTix
 			this.Close();
 		}
 
-		private void CLookup_Load(object sender, System.EventArgs e)
+		private void CLookupRow_Load(object sender, System.EventArgs e)
 		{
 			// Reset so a reused dialog reports no pick until ReturnRow sets it.
 			pubOK=false;
@@ -594,7 +594,7 @@ namespace DormeTix
             this.Name = "CLookupRow";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Lookup";
-            this.Load += new System.EventHandler(this.CLookup_Load);
+            this.Load += new System.EventHandler(this.CLookupRow5_Load);
             this.ResumeLayout(false);
 
         }
@@ -698,7 +698,7 @@ namespace DormeTix
 			this.Close();
 		}
 
-		private void CLookup_Load(object sender, System.EventArgs e)
+		private void CLookupRow5_Load(object sender, System.EventArgs e)
 		{
 			pubOK=false;
 			SetGridRow(listView1,pubDt,pubFields,pubFWidth,pubFieldsName);
