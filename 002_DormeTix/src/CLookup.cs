@@ -435,8 +435,8 @@ namespace DormeTix
 
 		private void listView1_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
-			if(e.KeyChar==13) ReturnRow();
-			else if(e.KeyChar==27)  this.Close();
+			if(e.KeyChar==(char)Keys.Enter) ReturnRow();
+			else if(e.KeyChar==(char)Keys.Escape)  this.Close();
 			else if(pubNewButton) if(e.KeyChar=='N' || e.KeyChar=='n') 
 				{
 					pubNew=true;
@@ -447,7 +447,7 @@ namespace DormeTix
 
 		private void Key_PressESC(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
-			if(e.KeyChar==27)  this.Close();
+			if(e.KeyChar==(char)Keys.Escape)  this.Close();
 		}
 
 		private void listView1_Click(object sender, System.EventArgs e)

@@ -388,10 +388,9 @@ namespace DormeTix
 
         private void listView1_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
         {
-            // 13 is Enter and 27 is Escape. N or n asks for a new record only when pubNewButton is
-            // set.
-            if (e.KeyChar == 13) ReturnRow();
-            else if (e.KeyChar == 27) this.Close();
+            // N or n asks for a new record only when pubNewButton is set.
+            if (e.KeyChar == (char)Keys.Enter) ReturnRow();
+            else if (e.KeyChar == (char)Keys.Escape) this.Close();
             else 
                 if (pubNewButton)
                     if (e.KeyChar == 'N' || e.KeyChar == 'n')
@@ -403,7 +402,7 @@ namespace DormeTix
 
         private void Key_PressESC(object sender, System.Windows.Forms.KeyPressEventArgs e)
         {
-            if (e.KeyChar == 27) this.Close();		
+            if (e.KeyChar == (char)Keys.Escape) this.Close();		
         }
 
         private void listView1_Click(object sender, System.EventArgs e)
@@ -760,8 +759,8 @@ namespace DormeTix
 
 		private void listView1_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
-			if (e.KeyChar==13) ReturnRow();
-			else if (e.KeyChar==27) this.Close();
+			if (e.KeyChar==(char)Keys.Enter) ReturnRow();
+			else if (e.KeyChar==(char)Keys.Escape) this.Close();
 			else  
 				if (pubNewButton)
 					if (e.KeyChar=='N' || e.KeyChar=='n')
@@ -773,7 +772,7 @@ namespace DormeTix
 
 		private void Key_PressESC(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
-			if (e.KeyChar==27) this.Close();		
+			if (e.KeyChar==(char)Keys.Escape) this.Close();		
 		}
 	}
 }
