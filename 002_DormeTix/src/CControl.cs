@@ -115,7 +115,6 @@ namespace DormeTix
 			ColumnCounts=dt.Columns.Count;
 			if(fields=="")
 			{
-				int numfield=ColumnCounts;
 				for(int i=0; i<ColumnCounts; i++)
 				{
 					dgcs=new DataGridNoActiveCellColumn();

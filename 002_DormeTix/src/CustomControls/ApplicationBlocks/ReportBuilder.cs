@@ -454,7 +454,7 @@ namespace CustomControls.ApplicationBlocks
 				foreach (IComponent cmp in Container.Components) 
 				{
 					if (cmp is DataView) 
-						srcs.Add(new SNode(((DataView) cmp).Table.TableName, (DataView)cmp));
+						srcs.Add(new SNode(((DataView) cmp).Table.TableName, cmp));
 					else if (cmp is DataSet) 
 					{
 						// A DataSet node has no data object of its own. Its tables become child
@@ -473,9 +473,7 @@ namespace CustomControls.ApplicationBlocks
 					if (rf != null) 
 						AddSources(srcs, rf.Controls);
 				}
-				SNode[] t = new SNode[srcs.Count];				
-				t = (SNode[]) srcs.ToArray(typeof (SNode));
-				return t;
+				return (SNode[]) srcs.ToArray(typeof (SNode));
 			}
 			else return null; 
 		}
