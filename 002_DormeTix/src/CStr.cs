@@ -29,7 +29,7 @@ namespace DormeTix
 		}
 
         /// <summary>
-        /// Kauthermässig runden – bei 0,5 aufrunden 
+        /// Kaufmännisch runden – bei 0,5 aufrunden 
         /// </summary>
         /// <param name="d"></param>
         /// <param name="e">Anzahl der Kommastellen (0, 2)</param>
