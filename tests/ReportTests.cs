@@ -186,6 +186,9 @@ namespace Tests
 			foreach (string f in Directory.GetFiles(pdf))
 				if (File.GetLastWriteTime(f) > File.GetLastWriteTime(file))
 					file = f;
+			// The printer writes the file while it is already listed: wait for its end.
+			for (int i = 0; i < 100 && !File.ReadAllText(file).TrimEnd().EndsWith("%%EOF"); i++)
+				System.Threading.Thread.Sleep(200);
 			string png = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 			System.Diagnostics.Process.Start("pdftoppm", "-r 100 -f 1 -l 1 -singlefile -png \"" + file + "\" " + png).WaitForExit();
 			using (Bitmap page = new Bitmap(png + ".png"))
