@@ -164,6 +164,21 @@ namespace Tests
 			WhenShown(f => f is PrintPreviewDialog, f => { });
 			rb.ShowPrintPreviewDialog();
 			Assert.True(rb.bCompanyNameOK);
+			// A second preview shows its white page again.
+			bool white = false;
+			WhenShown(f => f is PrintPreviewDialog, f =>
+			{
+				Control c = ((PrintPreviewDialog)f).PrintPreviewControl;
+				using (Bitmap b = new Bitmap(c.Width, c.Height))
+				{
+					c.DrawToBitmap(b, new Rectangle(0, 0, c.Width, c.Height));
+					for (int x = 0; x < b.Width && !white; x += 4)
+						for (int y = 0; y < b.Height && !white; y += 4)
+							white = b.GetPixel(x, y).ToArgb() == Color.White.ToArgb();
+				}
+			});
+			rb.ShowPrintPreviewDialog();
+			Assert.True(white);
 
 			rb.Force(true);
 			Engine(rb)._Section[0].Add(CompanyName());

@@ -105,6 +105,8 @@ namespace CustomControls.ApplicationBlocks
 			if (bCompanyNameOK)
 			{
 				System.Windows.Forms.PrintPreviewDialog ppd = new System.Windows.Forms.PrintPreviewDialog();
+				// Mono's preview keeps the controller of the last dialog; each preview needs its own.
+				printEngine.PrintController = new System.Drawing.Printing.StandardPrintController();
 				ppd.Document = printEngine;
 				ppd.WindowState = System.Windows.Forms.FormWindowState.Maximized;
 				// 0.75 opens the preview at 75 percent.
